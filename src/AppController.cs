@@ -60,7 +60,10 @@ namespace ZenriNix
                 webDispatcher.ActivateManagement();
 
                 MyForm.LoadingLabel.Visible = true;
-                Process.Start("http://localhost:9999/telnotec/manage.html");
+                var manageUrl = "http://localhost:9999/telnotec/manage.html";
+                // Mono cannot start a URL by itself, so the desktop's opener is asked instead.
+                try { Process.Start(manageUrl); }
+                catch (System.ComponentModel.Win32Exception) { Process.Start("xdg-open", manageUrl); }
                 return true;
             }
             return false;

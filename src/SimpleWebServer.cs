@@ -36,9 +36,10 @@ namespace ZenriNix
                 while (listener.IsListening)
                 {
 					// GetContext blocks until a request arrives; each request is then handled on
-					// its own pool thread. When Stop is called, GetContext throws and ends this
-					// loop.
-					ThreadPool.QueueUserWorkItem(this.OneRequest, listener.GetContext());
+					// its own pool thread. When Stop closes the listener, GetContext throws; that
+					// is let go, and the loop ends because the listener no longer listens.
+					try { ThreadPool.QueueUserWorkItem(this.OneRequest, listener.GetContext()); }
+					catch (Exception) when (!listener.IsListening) { }
                 }
             });
             isRunning = true;

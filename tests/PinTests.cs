@@ -1,0 +1,34 @@
+using System;
+using Xunit;
+using ZenriNix;
+
+namespace ZenriNix.Tests
+{
+    public class PinTests
+    {
+        public PinTests() { Served.InOutputFolder(); }
+
+        [Fact]
+        public void BlankPinIsRefusedAndASetPinIsStoredHashed()
+        {
+            var app = new AppController();
+            try
+            {
+                var blank = Assert.Throws<Exception>(() => app.SetNewPinCode("   "));
+                Assert.Equal("Can't be blank", blank.Message);
+
+                app.SetNewPinCode("4711");
+                var stored = Configuration.Singleton.Get("pincode");
+                Assert.NotEqual("4711", stored);
+                Assert.Equal(Convert.ToBase64String(Ciphers.PasswordHash("4711")), stored);
+                Assert.Contains("pincode: " + stored, System.IO.File.ReadAllText("stg-cfg.txt"));
+
+                Assert.False(app.OpenManagement("4712"));
+            }
+            finally
+            {
+                app.Shutdown();
+            }
+        }
+    }
+}
