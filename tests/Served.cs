@@ -48,7 +48,10 @@ namespace ZenriNix.Tests
             return response.Content.ReadAsStringAsync().Result;
         }
 
-        /// <summary>Adds a client through POST clients, with every field the management page sends.</summary>
+        /// <summary>
+        /// Adds a client through POST clients, with every field the management page sends, and
+        /// returns its guid from GET clients.
+        /// </summary>
         public string AddClient(string clientId, string assessmentType, string timeFrameId = "2",
                                 string timeFrameEvent = "")
         {
@@ -64,7 +67,8 @@ namespace ZenriNix.Tests
             fields["time_frame_id"] = timeFrameId;
             fields["time_frame_event"] = timeFrameEvent;
             Post("clients", fields);
-            return Get("clients");
+            return Get("clients").Split('"').Single(line => line.Contains(";" + clientId.Trim() + ";"))
+                                 .Split(';')[0];
         }
 
         public static Dictionary<string, ClientValues> StoredRecords()
