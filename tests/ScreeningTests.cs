@@ -33,6 +33,7 @@ namespace ZenriNix.Tests
 
                 Assert.Equal(File.ReadAllText("assets/jqq/screener.js"),
                              served.Get("assets/jqq/screener.js"));
+                Assert.Equal(File.ReadAllText("assets/esp_screen.html"), served.Get("assets/esp_screen.html"));
             }
         }
 
