@@ -26,7 +26,7 @@ namespace ZenriNix.Tests
                 Assert.Equal("[\"" + guid + ";C-17;a2;false\"]", served.Get("clients"));
                 Assert.Equal(32, guid.Length);
 
-                var record = Served.StoredRecords()["client-" + guid];
+                var record = new ClientData("Stg.txt")["client-" + guid];
                 Assert.Equal(256, Convert.FromBase64String(record["demos_key"]).Length);
                 Assert.Equal(256, Convert.FromBase64String(record["demos_iv"]).Length);
                 Assert.NotEmpty(Convert.FromBase64String(record["demos"]));
@@ -34,7 +34,7 @@ namespace ZenriNix.Tests
 
                 served.Post("clients/delete", new Dictionary<string, string> { { "tk", guid } });
                 Assert.Equal("[]", served.Get("clients"));
-                Assert.Empty(Served.StoredRecords());
+                Assert.Empty(new ClientData("Stg.txt"));
             }
         }
     }

@@ -1,6 +1,5 @@
 using System;
 using Xunit;
-using ZenriNix;
 
 namespace ZenriNix.Tests
 {

@@ -48,7 +48,7 @@ namespace ZenriNix.Tests
 
                 Assert.Contains("Su cuestionario está completo", done);
                 Assert.EndsWith(";T-3;esp;true\"]", served.Get("clients"));
-                var record = Served.StoredRecords()["client-" + guid];
+                var record = new ClientData("Stg.txt")["client-" + guid];
                 // {"0":"2","3":"1"} fills two AES blocks; the non-numeric field would need more.
                 Assert.Equal(32, Convert.FromBase64String(record["responses"]).Length);
                 Assert.Equal(256, Convert.FromBase64String(record["responses_key"]).Length);

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using Xunit;
-using ZenriNix;
 
 // The program's files (Stg.txt, stg-cfg.txt) and ports are shared by all tests.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -18,7 +17,6 @@ namespace ZenriNix.Tests
     class Served : IDisposable
     {
         public const string Prefix = "http://localhost:9998/telnotec/";
-        public readonly WebDispatcher Dispatcher;
         readonly SimpleWebServer server;
         readonly HttpClient http = new HttpClient();
 
@@ -26,8 +24,7 @@ namespace ZenriNix.Tests
         {
             InOutputFolder();
             File.Delete("Stg.txt");
-            Dispatcher = new WebDispatcher();
-            server = new SimpleWebServer(Dispatcher.HandleRequest, Prefix);
+            server = new SimpleWebServer(new WebDispatcher().HandleRequest, Prefix);
             server.Run();
         }
 
@@ -69,12 +66,6 @@ namespace ZenriNix.Tests
             Post("clients", fields);
             return Get("clients").Split('"').Single(line => line.Contains(";" + clientId.Trim() + ";"))
                                  .Split(';')[0];
-        }
-
-        public static Dictionary<string, ClientValues> StoredRecords()
-        {
-            return new System.Web.Script.Serialization.JavaScriptSerializer()
-                .Deserialize<Dictionary<string, ClientValues>>(File.ReadAllLines("Stg.txt")[0]);
         }
 
         public void Dispose()

@@ -42,7 +42,7 @@ namespace ZenriNix.Tests
                     Assert.Equal("{\"status\":\"PARTIAL\",\"persisted\":[[\"U-2\",\"The client has not " +
                                  "answered the questionnaire.\"]],\"notes\":[\"Received client U-1.\"]}", partial);
                     Assert.Equal("[\"" + waiting + ";U-2;a2;false\"]", served.Get("clients"));
-                    var kept = Served.StoredRecords()["client-" + waiting];
+                    var kept = new ClientData("Stg.txt")["client-" + waiting];
                     Assert.Equal("REJECTED", kept["status"]);
                     Assert.Equal("The client has not answered the questionnaire.", kept["status_detail"]);
                     Assert.Contains(answered, File.ReadAllText("batch-received.txt"));
