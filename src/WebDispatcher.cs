@@ -333,6 +333,9 @@ namespace ZenriNix {
     }
 
     byte[] DeleteClient(HttpListenerRequest request) {
+      if (!management_active) {
+        return Encoding.UTF8.GetBytes("{\"status\": \"ERR Enter your PIN\"}\n");
+      }
       var post_data = ParsePost(request);
       // delete a client
       clientData.DeleteClient(post_data["tk"]);

@@ -32,7 +32,12 @@ namespace ZenriNix.Tests
                 Assert.NotEmpty(Convert.FromBase64String(record["demos"]));
                 Assert.DoesNotContain("Rosalind", File.ReadAllText("Stg.txt"));
 
-                served.Post("clients/delete", new Dictionary<string, string> { { "tk", guid } });
+                var delete = new Dictionary<string, string> { { "tk", guid } };
+                Assert.Contains("ERR", served.Post("clients/delete", delete));
+                Assert.Contains(";C-17;", served.Get("clients"));
+
+                served.Dispatcher.ActivateManagement();
+                served.Post("clients/delete", delete);
                 Assert.Equal("[]", served.Get("clients"));
                 Assert.Empty(new ClientData("Stg.txt"));
             }

@@ -17,6 +17,7 @@ namespace ZenriNix.Tests
     class Served : IDisposable
     {
         public const string Prefix = "http://localhost:9998/telnotec/";
+        public readonly WebDispatcher Dispatcher = new WebDispatcher();
         readonly SimpleWebServer server;
         readonly HttpClient http = new HttpClient();
 
@@ -24,7 +25,7 @@ namespace ZenriNix.Tests
         {
             InOutputFolder();
             File.Delete("Stg.txt");
-            server = new SimpleWebServer(new WebDispatcher().HandleRequest, Prefix);
+            server = new SimpleWebServer(Dispatcher.HandleRequest, Prefix);
             server.Run();
         }
 
