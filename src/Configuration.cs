@@ -43,10 +43,12 @@ namespace ZenriNix
             var cfgLines = File.ReadAllLines(configFile);
             foreach (var line in cfgLines)
             {
-                // Splitting on a space means a value that contains a space is cut off at it, and a
-                // line with no space throws.
-                var kvPair = line.Split(' ');
-                result.Add(kvPair[0].Trim(':'), kvPair[1].TrimEnd());
+                // Only the first space splits key from value, so a value may hold spaces; blank
+                // lines are skipped, a repeated key keeps its last value, and a line with no space
+                // throws.
+                if (string.IsNullOrWhiteSpace(line)) continue;
+                var kvPair = line.Split(new[] { ' ' }, 2);
+                result[kvPair[0].Trim(':')] = kvPair[1].TrimEnd();
             }
             return result;
         }

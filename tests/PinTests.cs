@@ -22,6 +22,13 @@ namespace ZenriNix.Tests
                 Assert.Equal(Convert.ToBase64String(Ciphers.PasswordHash("4711")), stored);
                 Assert.Contains("pincode: " + stored, System.IO.File.ReadAllText("stg-cfg.txt"));
 
+                // The next start reads the file again; a blank line, a value with a space and a
+                // repeated key must not stop it.
+                System.IO.File.AppendAllText("stg-cfg.txt", "\r\nnote: set by hand\r\npincode: " + stored + "\r\n");
+                var restarted = (Configuration)Activator.CreateInstance(typeof(Configuration), true);
+                Assert.Equal(stored, restarted.Get("pincode"));
+                Assert.Equal("set by hand", restarted.Get("note"));
+
                 Assert.False(app.OpenManagement("4712"));
             }
             finally
