@@ -57,6 +57,8 @@ namespace ZenriNix
             result.cipherText = encrypted;
             result.aesKey = aesCPS.Key;
             result.aesIv = aesCPS.IV;
+            encryptor.Dispose();
+            aesCPS.Dispose();
             return result;
         }
 
