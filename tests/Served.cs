@@ -17,7 +17,7 @@ namespace ZenriNix.Tests
     class Served : IDisposable
     {
         public const string Prefix = "http://localhost:9998/telnotec/";
-        public readonly WebDispatcher Dispatcher = new WebDispatcher();
+        public readonly WebDispatcher Dispatcher;
         readonly SimpleWebServer server;
         readonly HttpClient http = new HttpClient();
 
@@ -25,6 +25,7 @@ namespace ZenriNix.Tests
         {
             InOutputFolder();
             File.Delete("Stg.txt");
+            Dispatcher = new WebDispatcher();
             server = new SimpleWebServer(Dispatcher.HandleRequest, Prefix);
             server.Run();
         }
