@@ -18,7 +18,7 @@ namespace ZenriNix
             var app = new AppController();
             var frm = new Form1();
             // Shown on the form next to the "Version" label.
-            frm.Version.Text = ".008";
+            frm.Version.Text = Version.VERSION;
             app.MyForm = frm;
             frm.AppController = app;
 
