@@ -41,11 +41,11 @@ namespace ZenriNix
                 var hash = Ciphers.PasswordHash(pincode);
                 Configuration.Singleton.Set("pincode", Convert.ToBase64String(hash));
             }
-            catch(Exception whoCares)
+            catch(Exception error)
             {
                 // Only the blank-PIN message reaches the dialog; every other failure is reported
                 // as "System error".
-                if (whoCares.Message == "Can't be blank") throw whoCares;
+                if (error.Message == "Can't be blank") throw error;
                 throw new Exception("System error");
             }
         }

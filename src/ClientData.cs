@@ -36,7 +36,7 @@ public class ClientValues : Dictionary<string,string>
                 if (at == "s3") return "TELNOTEC-3";
                 return "";
             }
-            catch(Exception nooo)
+            catch(Exception)
             {
                 return "";
             }
@@ -61,7 +61,7 @@ public class ClientValues : Dictionary<string,string>
                         return "";
                 }
             }
-            catch(Exception whatever)
+            catch(Exception)
             {
                 return "";
             }
@@ -74,7 +74,7 @@ public class ClientValues : Dictionary<string,string>
             {
                 return this["status_detail"];
             }
-            catch(Exception wtf)
+            catch(Exception)
             {
                 return "";
             }

@@ -53,7 +53,7 @@ namespace ZenriNix
 				ctx.Response.ContentLength64 = reply.Length;
 				ctx.Response.OutputStream.Write(reply, 0, reply.Length);
 			}
-			catch(Exception whoCares) { }
+			catch(Exception) { }
 			finally
 			{
 				ctx.Response.OutputStream.Close();
