@@ -29,11 +29,11 @@ namespace ZenriNix
         private void InitializeComponent()
         {
             this.exitButton = new System.Windows.Forms.Button();
-            this.button1 = new System.Windows.Forms.Button();
+            this.manageClientsButton = new System.Windows.Forms.Button();
             this.pinCodeField = new System.Windows.Forms.TextBox();
-            this.label1 = new System.Windows.Forms.Label();
+            this.pinCodeLabel = new System.Windows.Forms.Label();
             this.loginStatusLbl = new System.Windows.Forms.Label();
-            this.label2 = new System.Windows.Forms.Label();
+            this.versionLabel = new System.Windows.Forms.Label();
             this.Version = new System.Windows.Forms.Label();
             this.LoadingLabel = new System.Windows.Forms.Label();
             this.SuspendLayout();
@@ -48,15 +48,15 @@ namespace ZenriNix
             this.exitButton.UseVisualStyleBackColor = true;
             this.exitButton.Click += new System.EventHandler(this.exitButton_Click);
             // 
-            // button1
+            // manageClientsButton
             // 
-            this.button1.Location = new System.Drawing.Point(90, 86);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(116, 49);
-            this.button1.TabIndex = 1;
-            this.button1.Text = "Manage Clients";
-            this.button1.UseVisualStyleBackColor = true;
-			this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.manageClientsButton.Location = new System.Drawing.Point(90, 86);
+            this.manageClientsButton.Name = "manageClientsButton";
+            this.manageClientsButton.Size = new System.Drawing.Size(116, 49);
+            this.manageClientsButton.TabIndex = 1;
+            this.manageClientsButton.Text = "Manage Clients";
+            this.manageClientsButton.UseVisualStyleBackColor = true;
+			this.manageClientsButton.Click += new System.EventHandler(this.manageClientsButton_Click);
             // 
             // pinCodeField
             // 
@@ -66,15 +66,15 @@ namespace ZenriNix
             this.pinCodeField.TabIndex = 2;
 			this.pinCodeField.UseSystemPasswordChar = true;
             // 
-            // label1
+            // pinCodeLabel
             // 
-            this.label1.AutoSize = true;
-            this.label1.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.label1.Location = new System.Drawing.Point(12, 28);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(69, 16);
-            this.label1.TabIndex = 3;
-            this.label1.Text = "PIN Code:";
+            this.pinCodeLabel.AutoSize = true;
+            this.pinCodeLabel.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.pinCodeLabel.Location = new System.Drawing.Point(12, 28);
+            this.pinCodeLabel.Name = "pinCodeLabel";
+            this.pinCodeLabel.Size = new System.Drawing.Size(69, 16);
+            this.pinCodeLabel.TabIndex = 3;
+            this.pinCodeLabel.Text = "PIN Code:";
             // 
             // loginStatusLbl
             // 
@@ -87,14 +87,14 @@ namespace ZenriNix
             this.loginStatusLbl.TabIndex = 4;
             this.loginStatusLbl.Text = "     ";
             // 
-            // label2
+            // versionLabel
             // 
-            this.label2.AutoSize = true;
-            this.label2.Location = new System.Drawing.Point(208, 239);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(42, 13);
-            this.label2.TabIndex = 5;
-            this.label2.Text = "Version";
+            this.versionLabel.AutoSize = true;
+            this.versionLabel.Location = new System.Drawing.Point(208, 239);
+            this.versionLabel.Name = "versionLabel";
+            this.versionLabel.Size = new System.Drawing.Size(42, 13);
+            this.versionLabel.TabIndex = 5;
+            this.versionLabel.Text = "Version";
             // 
             // Version
             // 
@@ -118,17 +118,17 @@ namespace ZenriNix
             // 
             // Form1
             // 
-            this.AcceptButton = this.button1;
+            this.AcceptButton = this.manageClientsButton;
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(284, 261);
             this.Controls.Add(this.LoadingLabel);
             this.Controls.Add(this.Version);
-            this.Controls.Add(this.label2);
+            this.Controls.Add(this.versionLabel);
             this.Controls.Add(this.loginStatusLbl);
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this.pinCodeLabel);
             this.Controls.Add(this.pinCodeField);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.manageClientsButton);
             this.Controls.Add(this.exitButton);
             this.Name = "Form1";
             this.Text = "ZenriNix";
@@ -143,11 +143,11 @@ namespace ZenriNix
         #endregion
 
         private System.Windows.Forms.Button exitButton;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button manageClientsButton;
         private System.Windows.Forms.TextBox pinCodeField;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label pinCodeLabel;
         private System.Windows.Forms.Label loginStatusLbl;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label versionLabel;
         public System.Windows.Forms.Label Version;
         public System.Windows.Forms.Label LoadingLabel;
     }

@@ -28,7 +28,7 @@ namespace ZenriNix
             Close();
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void manageClientsButton_Click(object sender, EventArgs e)
         {
             var theEnteredCode = pinCodeField.Text;
             // The field is cleared before checking, so a wrong PIN has to be typed again.
