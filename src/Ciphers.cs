@@ -176,7 +176,7 @@ namespace ZenriNix
 
                 if (binr.ReadByte() != 0x02)            //expect an Integer for the exponent data
                     return null;
-                int expBytes = (int)binr.ReadByte();        // should only need one byte for actual exponent data (for all useful values)
+                int expBytes = binr.ReadByte();        // should only need one byte for actual exponent data (for all useful values)
                 byte[] exponent = binr.ReadBytes(expBytes);
 
                 // ------- create RSACryptoServiceProvider instance and initialize with public key -----

@@ -202,11 +202,11 @@ public class ClientValues : Dictionary<string,string>
             var demographics = new Dictionary<string, string>();
             // For example a GUID like "1b4e...-..." is stored as 32 hex digits with no dashes; the
             // same string follows "client-" in the key.
-            var GUID = guid.ToString().Replace("-", "");
-            var tag = "client-" + GUID;
+            var guidString = guid.ToString().Replace("-", "");
+            var tag = "client-" + guidString;
             clientId = clientId.Trim();
 
-            newClient["guid"] = GUID;
+            newClient["guid"] = guidString;
             newClient["client_id"] = clientId;
             newClient["assessment_type"] = assessmentType;
             newClient["time_frame_id"] = timeFrameId;
@@ -229,7 +229,7 @@ public class ClientValues : Dictionary<string,string>
 
             clientData[tag] = newClient;
             CommitToDisk();
-            return GUID;
+            return guidString;
         }
         public void DeleteClient(string guidString)
         {
@@ -244,8 +244,7 @@ public class ClientValues : Dictionary<string,string>
         }
         public void DeleteAllClients(Dictionary<string,string>     except)
         {
-            int CNT = clientData.Keys.Count;
-            string[] keyAr = new string[CNT];
+            string[] keyAr = new string[clientData.Keys.Count];
             clientData.Keys.CopyTo(keyAr, 0);
             foreach (var tag in keyAr)
             {
